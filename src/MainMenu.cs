@@ -14,13 +14,14 @@ public class MainMenu : MonoBehaviour {
 
 	public void StartGame(){
 		audio.Play ();
-		// An unset flag reads as 0 and routes to scene 5 with the champion reset. Any value other
-		// than 0 or 1 does nothing.
+		// An unset flag reads as 0 and routes to scene 5 with the champion reset, once: it then
+		// records that the first time is over. Any value other than 0 or 1 does nothing.
 		if (PlayerPrefs.GetInt ("FirstTimePlaying") == 0) {
 			Application.LoadLevel(5);
 			PlayerPrefs.SetString("Champion", "Anon");
+			PlayerPrefs.SetInt ("FirstTimePlaying", 1);
 		}
-		if (PlayerPrefs.GetInt ("FirstTimePlaying") == 1) {
+		else if (PlayerPrefs.GetInt ("FirstTimePlaying") == 1) {
 			Application.LoadLevel(3);
 		}
 
