@@ -2,6 +2,7 @@
 // engine stand-in in stubs/UnityEngine it builds in code the objects that each level's scripts
 // need (scenes are not written), runs frames, and turns lines of input into the player's actions.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -78,14 +79,17 @@ public static class Program {
 	/// <summary>A button: calls that public method of the level's script of that type.</summary>
 	static bool Click (string button) {
 		var names = button.Split ('.');
-		var script = names.Length == 2 ? Engine.scene.SelectMany (obj => obj.components).FirstOrDefault (c => c.GetType ().Name == names [0]) : null;
+		var script = names.Length == 2 ? Scripts.FirstOrDefault (c => c.GetType ().Name == names [0]) : null;
 		var method = script?.GetType ().GetMethod (names [1], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes);
 		method?.Invoke (script, null);
 		return method != null;
 	}
 
+	/// <summary>Every script in the scene.</summary>
+	static IEnumerable<Component> Scripts => Engine.scene.SelectMany (obj => obj.components);
+
 	public static T Find<T> () where T : Component {
-		return Engine.scene.SelectMany (obj => obj.components).OfType<T> ().FirstOrDefault ();
+		return Scripts.OfType<T> ().FirstOrDefault ();
 	}
 
 	/// <summary>Ends the call; after a level load, builds the level and runs its first frame.</summary>
@@ -100,7 +104,7 @@ public static class Program {
 
 	/// <summary>The level, every Text that is not empty, and the names of the active objects.</summary>
 	static string Show () {
-		var texts = Engine.scene.SelectMany (obj => obj.components).OfType<Text> ().Where (t => t.text != "").Select (t => t.text.Replace ("\n", " / "));
+		var texts = Scripts.OfType<Text> ().Where (t => t.text != "").Select (t => t.text.Replace ("\n", " / "));
 		var shown = Engine.scene.Where (obj => obj.activeSelf).Select (obj => obj.name);
 		return string.Join (" | ", texts.Prepend ("level " + Application.loadedLevel).Append (string.Join (" ", shown)));
 	}
