@@ -80,10 +80,10 @@ public class MainGame : MonoBehaviour {
 		
 		// Uses the first prefab's half width for every item, so every item list must have at least
 		// one entry.
-		float targetWidthx = items [0].renderer.bounds.extents.x;
+		float itemHalfWidth = items [0].renderer.bounds.extents.x;
 		
 		// Example: a world edge at x=5 and a half width of 0.5 give spawns in [-4.5, 4.5].
-		maxWidth = targetWidth.x - targetWidthx;	
+		maxWidth = targetWidth.x - itemHalfWidth;	
 	}
 
 	//Powerup2
